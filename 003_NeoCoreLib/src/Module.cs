@@ -1,0 +1,577 @@
+using std;
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Runtime.Versioning;
+using System.Diagnostics.CodeAnalysis;
+using System.Diagnostics.SymbolStore;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Resources;
+using System.Runtime;
+using Microsoft.Win32.SafeHandles;
+
+internal partial class Module
+{
+  /// <summary>
+  /// These entry points run in native code. SuppressUnmanagedCodeSecurity skips the per-call stack
+  /// walk for unmanaged code permission, so any caller reaching this class can invoke them.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void LockitDestroy(_Lockit* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SpecialName]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe _Lockit* LockitConstruct(_Lockit* p0, int p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void ExceptionDestroy(exception* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void delete(void* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void DeleteBuffer(void* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SpecialName]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe exception* ExceptionCopy(exception* p0, exception* p1);
+
+  /// <summary>
+  /// This size-only overload is distinct from the four-argument AllocateBuffer below, which also
+  /// takes a debug-heap tag, a file name and a line.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void* AllocateBuffer(uint p0);
+
+  /// <summary>
+  /// Pairs with calloc. The results of utf16be_to_utf8 and utf8_to_utf16be must come back here.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void free(void* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void ConnectionReleaseBuffer(SessionManagedNeoConnection* p0, sbyte* p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe int wctomb(sbyte* p0, ushort p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void* calloc(uint p0, uint p1);
+
+  /// <summary>
+  /// Counts 16-bit units up to the first zero unit. The terminator is not counted.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe uint wcslen(ushort* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe sbyte* setlocale(int p0, sbyte* p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe uint mbstowcs(ushort* p0, sbyte* p1, uint p2);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe uint strlen(sbyte* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void __CxxUnregisterExceptionObject(void* p0, int p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe int __CxxRegisterExceptionObject(void* p0, void* p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe sbyte* ConnectionExecute(SessionManagedNeoConnection* p0, sbyte* p1, sbyte* p2);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SpecialName]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe SessionManagedNeoConnection* ConnectionConstruct(SessionManagedNeoConnection* p0, sbyte* p1, int p2);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void* @new(uint p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern int __CxxQueryExceptionSize();
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe int __CxxDetectRethrow(void* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void ConnectionDestroy(SessionManagedNeoConnection* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe sbyte* ConnectionQuery(SessionManagedNeoConnection* p0, sbyte* p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe sbyte* ConnectionRequest(SessionManagedNeoConnection* p0, sbyte* p1);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void StringThrowOutOfRange(_String_base* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void* memcpy(void* p0, void* p1, uint p2);
+
+  /// <summary>
+  /// Unlike memcpy, memmove tolerates overlapping ranges. StringErase depends on that when it
+  /// shifts a tail left within the same buffer.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void* memmove(void* p0, void* p1, uint p2);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void StringThrowLength(_String_base* p0);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe void* AllocateBuffer(uint p0, _DebugHeapTag_t* p1, sbyte* p2, int p3);
+
+  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [SuppressUnmanagedCodeSecurity]
+  public static extern unsafe int CopyBuffer(void* p0, uint p1, void* p2);
+
+  public static unsafe void AssignChar(sbyte* _Left, sbyte* _Right)
+  {
+    *_Left = *_Right;
+  }
+
+  /// <summary>
+  /// Source and destination must not overlap. Use MoveChars when they might.
+  /// </summary>
+  public static unsafe sbyte* CopyChars(sbyte* _First1, sbyte* _First2, uint _Count)
+  {
+    void* voidPtr1 = Module.memcpy((void*) _First1, (void*) _First2, _Count);
+    return (sbyte*) voidPtr1;
+  }
+
+  public static unsafe sbyte* MoveChars(sbyte* _First1, sbyte* _First2, uint _Count)
+  {
+    void* voidPtr1 = Module.memmove((void*) _First1, (void*) _First2, _Count);
+    return (sbyte*) voidPtr1;
+  }
+
+  /// <summary>
+  /// The allocator holds no state, so copying it copies nothing.
+  /// </summary>
+  [SpecialName]
+  public static unsafe std.a* AllocatorCopy(std.a* p0, std.a* __unnamed000)
+  {
+    return p0;
+  }
+
+  /// <summary>
+  /// The message string sits at byte offset 12 inside runtime_error.
+  /// </summary>
+  public static unsafe sbyte* RuntimeErrorWhat(std.runtime_error* p0)
+  {
+    sbyte* pS = Module.StringCStr((std.b*) ((IntPtr) p0 + 12));
+    return pS;
+  }
+
+  [SpecialName]
+  public static unsafe _Timevec* TimevecAssign(_Timevec* p0, _Timevec* _Right)
+  {
+    Module.TimevecCopy(p0, _Right);
+    return p0;
+  }
+
+  /// <summary>
+  /// This is a move, not a copy. The first int is transferred and zeroed in _Right, so afterwards
+  /// only p0 holds it.
+  /// </summary>
+  [SpecialName]
+  public static unsafe _Timevec* TimevecCopy(_Timevec* p0, _Timevec* _Right)
+  {
+    *(int*) p0 = *(int*) _Right;
+    *(int*) _Right = 0;
+    _Timevec* timevecPtr = p0;
+    return timevecPtr;
+  }
+
+  [SpecialName]
+  public static unsafe _DebugHeapString* DebugHeapStringAssign(_DebugHeapString* p0, _DebugHeapString* _Right)
+  {
+    Module.cv((std.f*) p0, (std.f*) _Right);
+    return p0;
+  }
+
+  /// <summary>
+  /// Copies the first int field, then passes the copied value to ci.
+  /// </summary>
+  [SpecialName]
+  public static unsafe locale* LocaleAssign(locale* p0, locale* _Right)
+  {
+    *(int*) p0 = *(int*) _Right;
+    Module.ci(*(int*) p0);
+    return p0;
+  }
+
+  public static unsafe sbyte* NeoExceptionWhat(NeoException* p0)
+  {
+    NeoException* neoExceptionPtr = p0;
+    return (sbyte*) neoExceptionPtr;
+  }
+
+  public static unsafe void StringDestroy(std.b* p0)
+  {
+    Module.StringTidy(p0, true);
+  }
+
+  public static unsafe sbyte* StringCStr(std.b* p0)
+  {
+    sbyte* pUtf8 = Module.StringPtr(p0);
+    return pUtf8;
+  }
+
+  /// <summary>
+  /// The character count is stored at byte offset 20. It excludes the terminator.
+  /// </summary>
+  public static unsafe uint StringSize(std.b* p0)
+  {
+    int num = *(int*) ((IntPtr) p0 + 20);
+    return (uint) num;
+  }
+
+  public static unsafe void DebugStringDestroy(std.f* p0)
+  {
+    Module.DebugStringTidy(p0, true);
+  }
+
+  [SpecialName]
+  public static unsafe std.e* DebugAllocatorCopy(std.e* p0, std.e* p1)
+  {
+    Module.AllocatorConstruct((std.d*) p0, (std.d*) p1);
+    return p0;
+  }
+
+  /// <summary>
+  /// Replaces p0 with at most _Count characters of _Right, starting at _Roff.
+  /// </summary>
+  public static unsafe b* StringAssign(b* p0, b* _Right, uint _Roff, uint _Count)
+  {
+    // _Roff equal to the size is allowed and yields an empty result. Only a larger offset throws.
+    if (Module.StringSize(_Right) < _Roff)
+      Module.StringThrowOutOfRange((_String_base*) p0);
+    // Example: _Right of size 10, _Roff 2, _Count 5 gives val1 = min(5, 8) = 5.
+    uint val1 = Module.StringSize(_Right) - _Roff;
+    if (_Count < val1)
+      val1 = _Count;
+    // For self-assignment the tail is erased first. This keeps _Roff pointing at the same
+    // characters for the second erase. Size 10, _Roff 2, val1 5: erase from 7 to the end, then
+    // erase 0..2, leaving 5 characters.
+    if (p0 == _Right)
+    {
+      Module.StringErase(p0, _Roff + val1, Module.q);
+      Module.StringErase(p0, 0U, _Roff);
+    }
+    else if (Module.StringGrow(p0, val1, true))
+    {
+      // StringGrow was called with _Trim set, so old contents may be gone. The copy therefore
+      // always starts at offset 0.
+      Module.CopyChars(Module.StringMutablePtr(p0), (sbyte*) ((IntPtr) Module.StringPtr(_Right) + (int) _Roff), val1);
+      Module.di(p0, val1);
+    }
+    b* bPtr = p0;
+    return bPtr;
+  }
+
+  /// <summary>
+  /// Layout: a capacity of 16 or more at offset 24 means the int at offset 4 is a heap pointer.
+  /// Below 16, the 16 bytes starting at offset 4 hold the text inline.
+  /// </summary>
+  public static unsafe sbyte* StringPtr(std.b* p0)
+  {
+    sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
+    return numPtr1;
+  }
+
+  /// <summary>
+  /// Resets the string to the empty inline state. _Built false skips freeing, for storage that was
+  /// never allocated.
+  /// </summary>
+  public static unsafe void StringTidy(std.b* p0, [MarshalAs(UnmanagedType.U1)] bool _Built)
+  {
+    if (_Built)
+    {
+      // The heap block holds capacity + 1 bytes, counting the terminator. A capacity of 31 frees
+      // 32 bytes.
+      if (16U <= (uint) *(int*) ((IntPtr) p0 + 24))
+        Module.AllocatorDeallocate((std.d*) p0, Module.StringMutablePtr(p0), (uint) ((int) *(int*) ((IntPtr) p0 + 24) + 1));
+    }
+    *(int*) ((IntPtr) p0 + 24) = 15;
+    Module.di(p0, 0U);
+  }
+
+  [SpecialName]
+  public static unsafe std.g* StringValConstruct(std.g* p0, d* _Al)
+  {
+    Module.AllocatorConstruct((std.d*) p0, _Al);
+    return p0;
+  }
+
+  [SpecialName]
+  public static unsafe std.d* AllocatorConstruct(std.d* p0, d* __unnamed000)
+  {
+    return p0;
+  }
+
+  /// <summary>
+  /// Same rules and erase order as StringAssign, on the debug-heap string.
+  /// </summary>
+  public static unsafe f* DebugStringAssign(f* p0, f* _Right, uint _Roff, uint _Count)
+  {
+    if (Module.DebugStringSize(_Right) < _Roff)
+      Module.StringThrowOutOfRange((_String_base*) p0);
+    uint val1 = Module.DebugStringSize(_Right) - _Roff;
+    if (_Count < val1)
+      val1 = _Count;
+    if (p0 == _Right)
+    {
+      Module.DebugStringErase(p0, _Roff + val1, Module.p);
+      Module.DebugStringErase(p0, 0U, _Roff);
+    }
+    else if (Module.DebugStringGrow(p0, val1, true))
+    {
+      Module.CopyChars(Module.DebugStringMutablePtr(p0), (sbyte*) ((IntPtr) Module.DebugStringPtr(_Right) + (int) _Roff), val1);
+      Module.dn(p0, val1);
+    }
+    f* fPtr = p0;
+    return fPtr;
+  }
+
+  public static unsafe sbyte* DebugStringPtr(std.f* p0)
+  {
+    sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
+    return numPtr1;
+  }
+
+  /// <summary>
+  /// Same as StringTidy, but storage goes back through DebugHeapFree.
+  /// </summary>
+  public static unsafe void DebugStringTidy(std.f* p0, [MarshalAs(UnmanagedType.U1)] bool _Built)
+  {
+    if (_Built)
+    {
+      if (16U <= (uint) *(int*) ((IntPtr) p0 + 24))
+        Module.DebugAllocatorDeallocate((std.e*) p0, Module.DebugStringMutablePtr(p0), (uint) ((int) *(int*) ((IntPtr) p0 + 24) + 1));
+    }
+    *(int*) ((IntPtr) p0 + 24) = 15;
+    Module.dn(p0, 0U);
+  }
+
+  [SpecialName]
+  public static unsafe std.h* DebugStringValConstruct(std.h* p0, std.e* _Al)
+  {
+    Module.DebugAllocatorCopy((std.e*) p0, _Al);
+    return p0;
+  }
+
+  /// <summary>
+  /// Removes up to _Count characters at _Off. Throws only when _Off exceeds the size.
+  /// </summary>
+  public static unsafe b* StringErase(b* p0, uint _Off, uint _Count)
+  {
+    if ((uint) *(int*) ((IntPtr) p0 + 20) < _Off)
+      Module.StringThrowOutOfRange((_String_base*) p0);
+    // The count is clamped to what remains. Size 10, _Off 7, _Count 5 erases 3.
+    if ((uint) ((int) *(int*) ((IntPtr) p0 + 20) - (int) _Off) < _Count)
+      _Count = (uint) *(int*) ((IntPtr) p0 + 20) - _Off;
+    if (0U < _Count)
+    {
+      // Moves size - _Off - _Count characters. Source and destination overlap, so this must be
+      // MoveChars.
+      Module.MoveChars((sbyte*) ((IntPtr) Module.StringMutablePtr(p0) + (int) _Off), (sbyte*) ((IntPtr) Module.StringMutablePtr(p0) + (int) _Off + (int) _Count), (uint) *(int*) ((IntPtr) p0 + 20) - _Off - _Count);
+      uint pnewsize = (uint) *(int*) ((IntPtr) p0 + 20) - _Count;
+      // _Trim false keeps the remaining text in place.
+      if (Module.StringGrow(p0, pnewsize, false))
+        Module.di(p0, pnewsize);
+    }
+    b* bPtr = p0;
+    return bPtr;
+  }
+
+  /// <summary>
+  /// Ensures capacity for _Newsize. Returns true only when _Newsize is above zero, which tells
+  /// callers there is text to write.
+  /// </summary>
+  [return: MarshalAs(UnmanagedType.U1)]
+  public static unsafe bool StringGrow(std.b* p0, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
+  {
+    // Throws before any change when the request exceeds StringMaxSize.
+    if (Module.StringMaxSize(p0) < _Newsize)
+      Module.StringThrowLength((_String_base*) p0);
+    if ((uint) *(int*) ((IntPtr) p0 + 24) < _Newsize)
+    {
+      // With _Trim set, 0 is passed as the old length instead of the current size.
+      uint pold;
+      if (_Trim)
+        pold = 0U;
+      else
+        pold = (uint) *(int*) ((IntPtr) p0 + 20);
+      Module.ds(p0, _Newsize, pold);
+    }
+    else if (_Trim && _Newsize < 16U)
+      Module.StringTidy(p0, true);
+    else if (_Newsize == 0U)
+      Module.di(p0, 0U);
+    return ((int) (0U < _Newsize ? (byte) 1 : (byte) 0) != 0 ? 1 : 0) != 0;
+  }
+
+  public static unsafe sbyte* StringMutablePtr(std.b* p0)
+  {
+    sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
+    return numPtr1;
+  }
+
+  /// <summary>
+  /// The size argument is ignored. delete needs only the pointer.
+  /// </summary>
+  public static unsafe void AllocatorDeallocate(std.d* p0, sbyte* p1, uint __unnamed001)
+  {
+    Module.delete((void*) p1);
+  }
+
+  public static unsafe f* DebugStringErase(f* p0, uint _Off, uint _Count)
+  {
+    if ((uint) *(int*) ((IntPtr) p0 + 20) < _Off)
+      Module.StringThrowOutOfRange((_String_base*) p0);
+    if ((uint) ((int) *(int*) ((IntPtr) p0 + 20) - (int) _Off) < _Count)
+      _Count = (uint) *(int*) ((IntPtr) p0 + 20) - _Off;
+    if (0U < _Count)
+    {
+      Module.MoveChars((sbyte*) ((IntPtr) Module.DebugStringMutablePtr(p0) + (int) _Off), (sbyte*) ((IntPtr) Module.DebugStringMutablePtr(p0) + (int) _Off + (int) _Count), (uint) *(int*) ((IntPtr) p0 + 20) - _Off - _Count);
+      uint pnewsize = (uint) *(int*) ((IntPtr) p0 + 20) - _Count;
+      if (Module.DebugStringGrow(p0, pnewsize, false))
+        Module.dn(p0, pnewsize);
+    }
+    f* fPtr = p0;
+    return fPtr;
+  }
+
+  public static unsafe uint DebugStringSize(std.f* p0)
+  {
+    int num = *(int*) ((IntPtr) p0 + 20);
+    return (uint) num;
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  public static unsafe bool DebugStringGrow(std.f* p0, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
+  {
+    if (Module.DebugStringMaxSize(p0) < _Newsize)
+      Module.StringThrowLength((_String_base*) p0);
+    if ((uint) *(int*) ((IntPtr) p0 + 24) < _Newsize)
+    {
+      uint pold;
+      if (_Trim)
+        pold = 0U;
+      else
+        pold = (uint) *(int*) ((IntPtr) p0 + 20);
+      Module.du(p0, _Newsize, pold);
+    }
+    else if (_Trim && _Newsize < 16U)
+      Module.DebugStringTidy(p0, true);
+    else if (_Newsize == 0U)
+      Module.dn(p0, 0U);
+    return ((int) (0U < _Newsize ? (byte) 1 : (byte) 0) != 0 ? 1 : 0) != 0;
+  }
+
+  public static unsafe sbyte* DebugStringMutablePtr(std.f* p0)
+  {
+    sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
+    return numPtr1;
+  }
+
+  public static unsafe void DebugAllocatorDeallocate(std.e* p0, sbyte* p1, uint __unnamed001)
+  {
+    Module.DebugHeapFree((void*) p1);
+  }
+
+  /// <summary>
+  /// With AllocatorMaxSize at uint.MaxValue, this gives uint.MaxValue - 1, leaving one slot for the
+  /// terminator.
+  /// </summary>
+  public static unsafe uint StringMaxSize(std.b* p0)
+  {
+    uint num1 = Module.AllocatorMaxSize((d*) p0);
+    int num2 = num1 <= 1U ? 1 : unchecked ((int) num1 - 1);
+    return (uint) num2;
+  }
+
+  public static unsafe uint DebugStringMaxSize(std.f* p0)
+  {
+    uint num1 = Module.AllocatorMaxSize((d*) p0);
+    int num2 = num1 <= 1U ? 1 : unchecked ((int) num1 - 1);
+    return (uint) num2;
+  }
+
+  /// <summary>
+  /// The hint is ignored. Memory comes from operator new via Allocate.
+  /// </summary>
+  public static unsafe sbyte* AllocatorAllocate(d* p0, uint _Count, void* __unnamed001)
+  {
+    sbyte* pNewVec = Module.Allocate(_Count, (sbyte*) null);
+    return pNewVec;
+  }
+
+  /// <summary>
+  /// Always returns uint.MaxValue. The fallback to 1 is never taken.
+  /// </summary>
+  public static unsafe uint AllocatorMaxSize(std.d* p0)
+  {
+    uint num = uint.MaxValue;
+    return 0U < num ? num : 1U;
+  }
+
+  /// <summary>
+  /// Null is accepted and ignored.
+  /// </summary>
+  public static unsafe void DebugHeapFree(void* p0)
+  {
+    if (p0 == null)
+      return;
+    Module.free(p0);
+  }
+
+  public static unsafe sbyte* Allocate(uint _Count, sbyte* __unnamed001)
+  {
+    void* voidPtr1 = Module.@new(_Count);
+    return (sbyte*) voidPtr1;
+  }
+}
