@@ -18,6 +18,8 @@ namespace Analysis.GUI {
 	/// </summary>
 	public class FormMainTree : System.Windows.Forms.Form {
 		private System.Windows.Forms.TreeView treeView1;
+		private System.Windows.Forms.ContextMenu contextMenu1;
+		private System.Windows.Forms.MenuItem menuItem2;
 		private System.ComponentModel.Container components = null;
 		private NeoCoreLib.NeoSession session = null;
 		private FormMDI mdiForm = null;
@@ -59,10 +61,13 @@ namespace Analysis.GUI {
 		/// </summary>
 		private void InitializeComponent() {
 			this.treeView1 = new System.Windows.Forms.TreeView();
+			this.contextMenu1 = new System.Windows.Forms.ContextMenu();
+			this.menuItem2 = new System.Windows.Forms.MenuItem();
 			this.SuspendLayout();
 			// 
 			// treeView1
 			// 
+			this.treeView1.ContextMenu = this.contextMenu1;
 			this.treeView1.ImageIndex = -1;
 			this.treeView1.Location = new System.Drawing.Point(8, 8);
 			this.treeView1.Name = "treeView1";
@@ -71,6 +76,17 @@ namespace Analysis.GUI {
 			this.treeView1.Size = new System.Drawing.Size(272, 256);
 			this.treeView1.TabIndex = 0;
 			this.treeView1.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeView1_AfterSelect);
+			// 
+			// contextMenu1
+			// 
+			this.contextMenu1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																						 this.menuItem2});
+			// 
+			// menuItem2
+			// 
+			this.menuItem2.Index = 0;
+			this.menuItem2.Text = "reload";
+			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
 			// 
 			// FormMainTree
 			// 

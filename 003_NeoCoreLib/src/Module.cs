@@ -59,7 +59,7 @@ internal partial class Module
   /// <summary>
   /// Pairs with calloc. The results of utf16be_to_utf8 and utf8_to_utf16be must come back here.
   /// </summary>
-  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [DllImport("libc")]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void free(void* p0);
 
@@ -71,16 +71,20 @@ internal partial class Module
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int wctomb(sbyte* p0, ushort p1);
 
-  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [DllImport("libc")]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void* calloc(uint p0, uint p1);
 
   /// <summary>
   /// Counts 16-bit units up to the first zero unit. The terminator is not counted.
   /// </summary>
-  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-  [SuppressUnmanagedCodeSecurity]
-  public static extern unsafe uint wcslen(ushort* p0);
+  public static unsafe uint wcslen(ushort* p0)
+  {
+    uint num = 0U;
+    while (p0[num] != (ushort) 0)
+      ++num;
+    return num;
+  }
 
   [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
@@ -90,7 +94,7 @@ internal partial class Module
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe uint mbstowcs(ushort* p0, sbyte* p1, uint p2);
 
-  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+  [DllImport("libc")]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe uint strlen(sbyte* p0);
 
@@ -573,5 +577,72 @@ internal partial class Module
   {
     void* voidPtr1 = Module.@new(_Count);
     return (sbyte*) voidPtr1;
+  }
+
+  /// <summary>
+  /// The count that StringErase and DebugStringErase clamp to whatever remains: erase to the end.
+  /// </summary>
+  public static readonly uint q = uint.MaxValue;
+  public static readonly uint p = uint.MaxValue;
+
+  /// <summary>
+  /// Assigns the whole of _Right.
+  /// </summary>
+  public static unsafe f* cv(std.f* p0, std.f* _Right)
+  {
+    return Module.DebugStringAssign(p0, _Right, 0U, Module.p);
+  }
+
+  /// <summary>
+  /// Takes one more reference on the shared locale implementation _Ptr points to. Its reference
+  /// count is the int at byte offset 4.
+  /// </summary>
+  public static unsafe void ci(int _Ptr)
+  {
+    ++*(int*) ((IntPtr) _Ptr + 4);
+  }
+
+  /// <summary>
+  /// Sets the size at offset 20 and writes the terminator after the last character.
+  /// </summary>
+  public static unsafe void di(std.b* p0, uint _Newsize)
+  {
+    *(int*) ((IntPtr) p0 + 20) = (int) _Newsize;
+    Module.StringMutablePtr(p0)[_Newsize] = (sbyte) 0;
+  }
+
+  public static unsafe void dn(std.f* p0, uint _Newsize)
+  {
+    *(int*) ((IntPtr) p0 + 20) = (int) _Newsize;
+    Module.DebugStringMutablePtr(p0)[_Newsize] = (sbyte) 0;
+  }
+
+  /// <summary>
+  /// Moves the text to a heap block of _Newsize + 1 bytes, keeping its first _Oldlen characters.
+  /// _Newsize is above the old capacity of at least 15, so the new capacity marks a heap pointer.
+  /// </summary>
+  public static unsafe void ds(std.b* p0, uint _Newsize, uint _Oldlen)
+  {
+    sbyte* ptr = Module.Allocate(_Newsize + 1U, (sbyte*) null);
+    if (0U < _Oldlen)
+      Module.CopyChars(ptr, Module.StringPtr(p0), _Oldlen);
+    Module.StringTidy(p0, true);
+    *(int*) ((IntPtr) p0 + 4) = (int) ptr;
+    *(int*) ((IntPtr) p0 + 24) = (int) _Newsize;
+    Module.di(p0, _Oldlen);
+  }
+
+  /// <summary>
+  /// Same as ds, with the block from the debug heap.
+  /// </summary>
+  public static unsafe void du(std.f* p0, uint _Newsize, uint _Oldlen)
+  {
+    sbyte* ptr = (sbyte*) Module.AllocateBuffer(_Newsize + 1U, (_DebugHeapTag_t*) null, (sbyte*) null, 0);
+    if (0U < _Oldlen)
+      Module.CopyChars(ptr, Module.DebugStringPtr(p0), _Oldlen);
+    Module.DebugStringTidy(p0, true);
+    *(int*) ((IntPtr) p0 + 4) = (int) ptr;
+    *(int*) ((IntPtr) p0 + 24) = (int) _Newsize;
+    Module.dn(p0, _Oldlen);
   }
 }

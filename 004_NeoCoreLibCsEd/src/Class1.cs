@@ -3,7 +3,7 @@ using NEOCOREXMSLib;
 using System.Text;
 
 
-namespace NeoCoreLibCsEd
+namespace NeoCoreLib
 {
     public class EmptyPlaceholder
     {
@@ -12,7 +12,7 @@ namespace NeoCoreLibCsEd
         }
     }
 
-    public class NeoSession: IDisposable
+    public partial class NeoSession: IDisposable
     {
         private NEOCOREXMSLib.NeoCoreAPIClass m_NeocoreObject = new NEOCOREXMSLib.NeoCoreAPIClass();
         private Type _NeoCoreAPIClassTypeObject = null;
