@@ -96,6 +96,13 @@ namespace Analysis.Tests
 			FrmGraph graph = Field<FrmGraph>(mainTree, "frmGraph");
 			Assert.Equal(new Point(mainTree.Right, 0), graph.Location);
 			Assert.Equal(new Point(0, mainTree.Bottom), detail.Location);
+
+			// A result with an XML declaration in front of its root element.
+			string declared = "<?xml version=\"1.0\"?><Histogram-Results><size>S</size>4</Histogram-Results>";
+			graph.DrawGraph("/ND/shop/item/size", declared);
+			Assert.Equal(new[] { "S:4" }, Counts(mainTree));
+			detail.Init_Tree(declared);
+			Assert.Equal("ROOT(size(S))", Describe(Tree(detail).Nodes[0]));
 		}
 
 		[Fact]

@@ -22,6 +22,7 @@ namespace Analysis.Tests
 		{
 			Assert.Equal("/ND/a", DrillObject.GetPath("/ND/a/b/c"));
 			Assert.Equal("/ND/a/b", DrillObject.GetPath("/ND/a/b/c", -1));
+			Assert.Equal("", DrillObject.GetPath("/ND/a/b/c", 0));
 			Configure("");
 			Assert.Equal("/ND/a/b", DrillObject.GetPath("/ND/a/b/c"));
 		}

@@ -49,8 +49,8 @@ namespace Analysis.GUI
 
 		/// <summary>
 		/// Strips up to backCount trailing segments, e.g. "/ND/a/b/c" with 2 gives "/ND/a". A count
-		/// of 0 never matches, so every segment is stripped and "" is returned. backCount must not
-		/// exceed the number of '/' in path, or index ends at -1 below.
+		/// of 0 never matches, so every segment is stripped and "" is returned, as it is when
+		/// backCount exceeds the number of '/' in path.
 		/// </summary>
 		public static string GetPath(string path, int backCount) {
 
@@ -72,7 +72,7 @@ namespace Analysis.GUI
 						break;
 				}
 
-				string tagName = path.Substring(index);
+				string tagName = path.Substring(basePath.Length);
 
 				Util.Logging.Log("===========");
 				Util.Logging.Log(basePath);
@@ -108,12 +108,13 @@ namespace Analysis.GUI
 		public void addParameter(string selectNodePoint, string key, string text) {
 			// Path and condition are added in lockstep; GetQueryExpression pairs them by index.
 			m_SelectNodePoint.Add( selectNodePoint.Substring(1).Split(new char[]{'/'}) );
-			parameters.Add(key + "=\"" + text + "\"");
+			// XPath has no escape in a literal, so a value holding a double quote is single-quoted.
+			parameters.Add(key + "=" + (text.IndexOf('"') < 0 ? "\"" + text + "\"" : "'" + text + "'"));
 		}
 
 		public int Count { get { return parameters.Count; } }
 		public virtual string GetParameter(int index) { return parameters[index].ToString(); }
-		public virtual string GetPath(int index) { return m_SelectNodePoint[index].ToString(); }
+		public virtual string GetPath(int index) { return "/" + string.Join("/", (string[])m_SelectNodePoint[index]); }
 
 		public static bool DrillMode {
 			get { return MODE_DRILL;  }

@@ -91,7 +91,7 @@ namespace Analysis.GUI {
 
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.LoadXml(xmlResult);
-			XmlNodeList list = ((XmlElement)xmlDocument.FirstChild).ChildNodes;
+			XmlNodeList list = xmlDocument.DocumentElement.ChildNodes;
 
 			int count = 0;
 			int positionCount = -1;
@@ -257,14 +257,17 @@ namespace Analysis.GUI {
 			Graphics g = e.Graphics;	
 
 			// An empty value is labelled "*blank*" with its count.
-			if(label.LabelData == null || label.LabelData.Length == 0)
-				g.DrawString("*blank*(" + label.Count + ")", 
-					new Font("MSゴシック", 10), new SolidBrush(Color.Black),	
-					0, FrmGraph.LABEL_HEIGHT -20);
-			else 
-				g.DrawString(label.LabelData + "(" + label.Count + ")", 
-					new Font("MSゴシック", 10), new SolidBrush(Color.Black),	
-					0, FrmGraph.LABEL_HEIGHT -20);
+			using(Font font = new Font("MSゴシック", 10))
+			using(SolidBrush brush = new SolidBrush(Color.Black)) {
+				if(label.LabelData == null || label.LabelData.Length == 0)
+					g.DrawString("*blank*(" + label.Count + ")", 
+						font, brush,	
+						0, FrmGraph.LABEL_HEIGHT -20);
+				else 
+					g.DrawString(label.LabelData + "(" + label.Count + ")", 
+						font, brush,	
+						0, FrmGraph.LABEL_HEIGHT -20);
+			}
 
 			int maxCount = 0;
 
@@ -275,9 +278,10 @@ namespace Analysis.GUI {
 			else
 				maxCount = CustomedLabel.MaxCount;
 
-			g.DrawRectangle(new Pen(Color.Blue, 10),
-				20, (maxCount - label.Count) * (FrmGraph.LABEL_HEIGHT-50) / maxCount,     
-				45, label.Count * (FrmGraph.LABEL_HEIGHT-50) / maxCount);
+			using(Pen pen = new Pen(Color.Blue, 10))
+				g.DrawRectangle(pen,
+					20, (maxCount - label.Count) * (FrmGraph.LABEL_HEIGHT-50) / maxCount,     
+					45, label.Count * (FrmGraph.LABEL_HEIGHT-50) / maxCount);
 		}
 	}
 

@@ -82,9 +82,8 @@ namespace Analysis.GUI {
 			treeView1.Nodes.Clear();
 			TreeNode parentRootNode = new TreeNode("ROOT");
 
-			// FirstChild must be the root element. An XML declaration or comment in front makes
-			// this cast throw.
-			XmlNodeList list = ((XmlElement)xmlDocument.FirstChild).ChildNodes;
+			// The root element, past any XML declaration or comment in front of it.
+			XmlNodeList list = xmlDocument.DocumentElement.ChildNodes;
 			int count = 0;
 
 			int flag     = 5000;
