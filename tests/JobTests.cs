@@ -97,10 +97,12 @@ namespace Analysis.Tests
 			Assert.Equal(new Point(mainTree.Right, 0), graph.Location);
 			Assert.Equal(new Point(0, mainTree.Bottom), detail.Location);
 
-			// A result with an XML declaration in front of its root element.
+			// A result with an XML declaration in front of its root element; the old bars are disposed.
+			Label old = Bars(mainTree)[0];
 			string declared = "<?xml version=\"1.0\"?><Histogram-Results><size>S</size>4</Histogram-Results>";
 			graph.DrawGraph("/ND/shop/item/size", declared);
 			Assert.Equal(new[] { "S:4" }, Counts(mainTree));
+			Assert.True(old.IsDisposed);
 			detail.Init_Tree(declared);
 			Assert.Equal("ROOT(size(S))", Describe(Tree(detail).Nodes[0]));
 		}

@@ -87,7 +87,10 @@ namespace Analysis.GUI {
 	
 		private void DrawGraph_Impl(string xmlResult) {
 			System.Windows.Forms.Panel panel = panelGraph;
-			panel.Controls.Clear();
+			// The old bars are disposed, not just removed: a removed bar could still be painted
+			// after MaxCount is reset below, and divide by zero.
+			while(panel.Controls.Count > 0)
+				panel.Controls[0].Dispose();
 
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.LoadXml(xmlResult);
