@@ -1,4 +1,4 @@
-// The native C++ types that Module.cs and NeoSession.cs use only through pointers. Their fields are
+// The native C++ types that Module.cs and NeoSession.Conversions.cs use only through pointers. Their fields are
 // reached by byte offsets, so each is a plain value type with no members.
 namespace std
 {
