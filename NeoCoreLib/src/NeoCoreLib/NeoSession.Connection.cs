@@ -5,13 +5,6 @@ using System.Text;
 
 namespace NeoCoreLib
 {
-    public class EmptyPlaceholder
-    {
-        public EmptyPlaceholder()
-        {
-        }
-    }
-
     public partial class NeoSession: IDisposable
     {
         private NEOCOREXMSLib.NeoCoreAPIClass m_NeocoreObject = new NEOCOREXMSLib.NeoCoreAPIClass();

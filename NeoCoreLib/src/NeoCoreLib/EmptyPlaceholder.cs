@@ -1,0 +1,9 @@
+namespace NeoCoreLib
+{
+    public class EmptyPlaceholder
+    {
+        public EmptyPlaceholder()
+        {
+        }
+    }
+}
