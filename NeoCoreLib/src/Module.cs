@@ -195,7 +195,7 @@ internal partial class Module
   /// The allocator holds no state, so copying it copies nothing.
   /// </summary>
   [SpecialName]
-  public static unsafe std.a* AllocatorCopy(std.a* p0, std.a* __unnamed000)
+  public static unsafe std.allocator* AllocatorCopy(std.allocator* p0, std.allocator* __unnamed000)
   {
     return p0;
   }
@@ -205,7 +205,7 @@ internal partial class Module
   /// </summary>
   public static unsafe sbyte* RuntimeErrorWhat(std.runtime_error* p0)
   {
-    sbyte* pS = Module.StringCStr((std.b*) ((IntPtr) p0 + 12));
+    sbyte* pS = Module.StringCStr((std.basic_string*) ((IntPtr) p0 + 12));
     return pS;
   }
 
@@ -232,18 +232,18 @@ internal partial class Module
   [SpecialName]
   public static unsafe _DebugHeapString* DebugHeapStringAssign(_DebugHeapString* p0, _DebugHeapString* _Right)
   {
-    Module.cv((std.f*) p0, (std.f*) _Right);
+    Module.DebugStringAssign((std.debug_basic_string*) p0, (std.debug_basic_string*) _Right);
     return p0;
   }
 
   /// <summary>
-  /// Copies the first int field, then passes the copied value to ci.
+  /// Copies the first int field, then passes the copied value to LocaleAddRef.
   /// </summary>
   [SpecialName]
   public static unsafe locale* LocaleAssign(locale* p0, locale* _Right)
   {
     *(int*) p0 = *(int*) _Right;
-    Module.ci(*(int*) p0);
+    Module.LocaleAddRef(*(int*) p0);
     return p0;
   }
 
@@ -253,12 +253,12 @@ internal partial class Module
     return (sbyte*) neoExceptionPtr;
   }
 
-  public static unsafe void StringDestroy(std.b* p0)
+  public static unsafe void StringDestroy(std.basic_string* p0)
   {
     Module.StringTidy(p0, true);
   }
 
-  public static unsafe sbyte* StringCStr(std.b* p0)
+  public static unsafe sbyte* StringCStr(std.basic_string* p0)
   {
     sbyte* pUtf8 = Module.StringPtr(p0);
     return pUtf8;
@@ -267,28 +267,28 @@ internal partial class Module
   /// <summary>
   /// The character count is stored at byte offset 20. It excludes the terminator.
   /// </summary>
-  public static unsafe uint StringSize(std.b* p0)
+  public static unsafe uint StringSize(std.basic_string* p0)
   {
     int num = *(int*) ((IntPtr) p0 + 20);
     return (uint) num;
   }
 
-  public static unsafe void DebugStringDestroy(std.f* p0)
+  public static unsafe void DebugStringDestroy(std.debug_basic_string* p0)
   {
     Module.DebugStringTidy(p0, true);
   }
 
   [SpecialName]
-  public static unsafe std.e* DebugAllocatorCopy(std.e* p0, std.e* p1)
+  public static unsafe std.debug_allocator* DebugAllocatorCopy(std.debug_allocator* p0, std.debug_allocator* p1)
   {
-    Module.AllocatorConstruct((std.d*) p0, (std.d*) p1);
+    Module.AllocatorConstruct((std.char_allocator*) p0, (std.char_allocator*) p1);
     return p0;
   }
 
   /// <summary>
   /// Replaces p0 with at most _Count characters of _Right, starting at _Roff.
   /// </summary>
-  public static unsafe b* StringAssign(b* p0, b* _Right, uint _Roff, uint _Count)
+  public static unsafe basic_string* StringAssign(basic_string* p0, basic_string* _Right, uint _Roff, uint _Count)
   {
     // _Roff equal to the size is allowed and yields an empty result. Only a larger offset throws.
     if (Module.StringSize(_Right) < _Roff)
@@ -302,7 +302,7 @@ internal partial class Module
     // erase 0..2, leaving 5 characters.
     if (p0 == _Right)
     {
-      Module.StringErase(p0, _Roff + val1, Module.q);
+      Module.StringErase(p0, _Roff + val1, Module.StringNpos);
       Module.StringErase(p0, 0U, _Roff);
     }
     else if (Module.StringGrow(p0, val1, true))
@@ -310,9 +310,9 @@ internal partial class Module
       // StringGrow was called with _Trim set, so old contents may be gone. The copy therefore
       // always starts at offset 0.
       Module.CopyChars(Module.StringMutablePtr(p0), (sbyte*) ((IntPtr) Module.StringPtr(_Right) + (int) _Roff), val1);
-      Module.di(p0, val1);
+      Module.StringSetSize(p0, val1);
     }
-    b* bPtr = p0;
+    basic_string* bPtr = p0;
     return bPtr;
   }
 
@@ -320,7 +320,7 @@ internal partial class Module
   /// Layout: a capacity of 16 or more at offset 24 means the int at offset 4 is a heap pointer.
   /// Below 16, the 16 bytes starting at offset 4 hold the text inline.
   /// </summary>
-  public static unsafe sbyte* StringPtr(std.b* p0)
+  public static unsafe sbyte* StringPtr(std.basic_string* p0)
   {
     sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
     return numPtr1;
@@ -330,28 +330,28 @@ internal partial class Module
   /// Resets the string to the empty inline state. _Built false skips freeing, for storage that was
   /// never allocated.
   /// </summary>
-  public static unsafe void StringTidy(std.b* p0, [MarshalAs(UnmanagedType.U1)] bool _Built)
+  public static unsafe void StringTidy(std.basic_string* p0, [MarshalAs(UnmanagedType.U1)] bool _Built)
   {
     if (_Built)
     {
       // The heap block holds capacity + 1 bytes, counting the terminator. A capacity of 31 frees
       // 32 bytes.
       if (16U <= (uint) *(int*) ((IntPtr) p0 + 24))
-        Module.AllocatorDeallocate((std.d*) p0, Module.StringMutablePtr(p0), (uint) ((int) *(int*) ((IntPtr) p0 + 24) + 1));
+        Module.AllocatorDeallocate((std.char_allocator*) p0, Module.StringMutablePtr(p0), (uint) ((int) *(int*) ((IntPtr) p0 + 24) + 1));
     }
     *(int*) ((IntPtr) p0 + 24) = 15;
-    Module.di(p0, 0U);
+    Module.StringSetSize(p0, 0U);
   }
 
   [SpecialName]
-  public static unsafe std.g* StringValConstruct(std.g* p0, d* _Al)
+  public static unsafe std.string_val* StringValConstruct(std.string_val* p0, char_allocator* _Al)
   {
-    Module.AllocatorConstruct((std.d*) p0, _Al);
+    Module.AllocatorConstruct((std.char_allocator*) p0, _Al);
     return p0;
   }
 
   [SpecialName]
-  public static unsafe std.d* AllocatorConstruct(std.d* p0, d* __unnamed000)
+  public static unsafe std.char_allocator* AllocatorConstruct(std.char_allocator* p0, char_allocator* __unnamed000)
   {
     return p0;
   }
@@ -359,7 +359,7 @@ internal partial class Module
   /// <summary>
   /// Same rules and erase order as StringAssign, on the debug-heap string.
   /// </summary>
-  public static unsafe f* DebugStringAssign(f* p0, f* _Right, uint _Roff, uint _Count)
+  public static unsafe debug_basic_string* DebugStringAssign(debug_basic_string* p0, debug_basic_string* _Right, uint _Roff, uint _Count)
   {
     if (Module.DebugStringSize(_Right) < _Roff)
       Module.StringThrowOutOfRange((_String_base*) p0);
@@ -368,19 +368,19 @@ internal partial class Module
       val1 = _Count;
     if (p0 == _Right)
     {
-      Module.DebugStringErase(p0, _Roff + val1, Module.p);
+      Module.DebugStringErase(p0, _Roff + val1, Module.DebugStringNpos);
       Module.DebugStringErase(p0, 0U, _Roff);
     }
     else if (Module.DebugStringGrow(p0, val1, true))
     {
       Module.CopyChars(Module.DebugStringMutablePtr(p0), (sbyte*) ((IntPtr) Module.DebugStringPtr(_Right) + (int) _Roff), val1);
-      Module.dn(p0, val1);
+      Module.DebugStringSetSize(p0, val1);
     }
-    f* fPtr = p0;
+    debug_basic_string* fPtr = p0;
     return fPtr;
   }
 
-  public static unsafe sbyte* DebugStringPtr(std.f* p0)
+  public static unsafe sbyte* DebugStringPtr(std.debug_basic_string* p0)
   {
     sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
     return numPtr1;
@@ -389,28 +389,28 @@ internal partial class Module
   /// <summary>
   /// Same as StringTidy, but storage goes back through DebugHeapFree.
   /// </summary>
-  public static unsafe void DebugStringTidy(std.f* p0, [MarshalAs(UnmanagedType.U1)] bool _Built)
+  public static unsafe void DebugStringTidy(std.debug_basic_string* p0, [MarshalAs(UnmanagedType.U1)] bool _Built)
   {
     if (_Built)
     {
       if (16U <= (uint) *(int*) ((IntPtr) p0 + 24))
-        Module.DebugAllocatorDeallocate((std.e*) p0, Module.DebugStringMutablePtr(p0), (uint) ((int) *(int*) ((IntPtr) p0 + 24) + 1));
+        Module.DebugAllocatorDeallocate((std.debug_allocator*) p0, Module.DebugStringMutablePtr(p0), (uint) ((int) *(int*) ((IntPtr) p0 + 24) + 1));
     }
     *(int*) ((IntPtr) p0 + 24) = 15;
-    Module.dn(p0, 0U);
+    Module.DebugStringSetSize(p0, 0U);
   }
 
   [SpecialName]
-  public static unsafe std.h* DebugStringValConstruct(std.h* p0, std.e* _Al)
+  public static unsafe std.debug_string_val* DebugStringValConstruct(std.debug_string_val* p0, std.debug_allocator* _Al)
   {
-    Module.DebugAllocatorCopy((std.e*) p0, _Al);
+    Module.DebugAllocatorCopy((std.debug_allocator*) p0, _Al);
     return p0;
   }
 
   /// <summary>
   /// Removes up to _Count characters at _Off. Throws only when _Off exceeds the size.
   /// </summary>
-  public static unsafe b* StringErase(b* p0, uint _Off, uint _Count)
+  public static unsafe basic_string* StringErase(basic_string* p0, uint _Off, uint _Count)
   {
     if ((uint) *(int*) ((IntPtr) p0 + 20) < _Off)
       Module.StringThrowOutOfRange((_String_base*) p0);
@@ -425,9 +425,9 @@ internal partial class Module
       uint pnewsize = (uint) *(int*) ((IntPtr) p0 + 20) - _Count;
       // _Trim false keeps the remaining text in place.
       if (Module.StringGrow(p0, pnewsize, false))
-        Module.di(p0, pnewsize);
+        Module.StringSetSize(p0, pnewsize);
     }
-    b* bPtr = p0;
+    basic_string* bPtr = p0;
     return bPtr;
   }
 
@@ -436,7 +436,7 @@ internal partial class Module
   /// callers there is text to write.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]
-  public static unsafe bool StringGrow(std.b* p0, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
+  public static unsafe bool StringGrow(std.basic_string* p0, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
   {
     // Throws before any change when the request exceeds StringMaxSize.
     if (Module.StringMaxSize(p0) < _Newsize)
@@ -449,16 +449,16 @@ internal partial class Module
         pold = 0U;
       else
         pold = (uint) *(int*) ((IntPtr) p0 + 20);
-      Module.ds(p0, _Newsize, pold);
+      Module.StringReallocate(p0, _Newsize, pold);
     }
     else if (_Trim && _Newsize < 16U)
       Module.StringTidy(p0, true);
     else if (_Newsize == 0U)
-      Module.di(p0, 0U);
+      Module.StringSetSize(p0, 0U);
     return ((int) (0U < _Newsize ? (byte) 1 : (byte) 0) != 0 ? 1 : 0) != 0;
   }
 
-  public static unsafe sbyte* StringMutablePtr(std.b* p0)
+  public static unsafe sbyte* StringMutablePtr(std.basic_string* p0)
   {
     sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
     return numPtr1;
@@ -467,12 +467,12 @@ internal partial class Module
   /// <summary>
   /// The size argument is ignored. delete needs only the pointer.
   /// </summary>
-  public static unsafe void AllocatorDeallocate(std.d* p0, sbyte* p1, uint __unnamed001)
+  public static unsafe void AllocatorDeallocate(std.char_allocator* p0, sbyte* p1, uint __unnamed001)
   {
     Module.delete((void*) p1);
   }
 
-  public static unsafe f* DebugStringErase(f* p0, uint _Off, uint _Count)
+  public static unsafe debug_basic_string* DebugStringErase(debug_basic_string* p0, uint _Off, uint _Count)
   {
     if ((uint) *(int*) ((IntPtr) p0 + 20) < _Off)
       Module.StringThrowOutOfRange((_String_base*) p0);
@@ -483,20 +483,20 @@ internal partial class Module
       Module.MoveChars((sbyte*) ((IntPtr) Module.DebugStringMutablePtr(p0) + (int) _Off), (sbyte*) ((IntPtr) Module.DebugStringMutablePtr(p0) + (int) _Off + (int) _Count), (uint) *(int*) ((IntPtr) p0 + 20) - _Off - _Count);
       uint pnewsize = (uint) *(int*) ((IntPtr) p0 + 20) - _Count;
       if (Module.DebugStringGrow(p0, pnewsize, false))
-        Module.dn(p0, pnewsize);
+        Module.DebugStringSetSize(p0, pnewsize);
     }
-    f* fPtr = p0;
+    debug_basic_string* fPtr = p0;
     return fPtr;
   }
 
-  public static unsafe uint DebugStringSize(std.f* p0)
+  public static unsafe uint DebugStringSize(std.debug_basic_string* p0)
   {
     int num = *(int*) ((IntPtr) p0 + 20);
     return (uint) num;
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
-  public static unsafe bool DebugStringGrow(std.f* p0, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
+  public static unsafe bool DebugStringGrow(std.debug_basic_string* p0, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
   {
     if (Module.DebugStringMaxSize(p0) < _Newsize)
       Module.StringThrowLength((_String_base*) p0);
@@ -507,22 +507,22 @@ internal partial class Module
         pold = 0U;
       else
         pold = (uint) *(int*) ((IntPtr) p0 + 20);
-      Module.du(p0, _Newsize, pold);
+      Module.DebugStringReallocate(p0, _Newsize, pold);
     }
     else if (_Trim && _Newsize < 16U)
       Module.DebugStringTidy(p0, true);
     else if (_Newsize == 0U)
-      Module.dn(p0, 0U);
+      Module.DebugStringSetSize(p0, 0U);
     return ((int) (0U < _Newsize ? (byte) 1 : (byte) 0) != 0 ? 1 : 0) != 0;
   }
 
-  public static unsafe sbyte* DebugStringMutablePtr(std.f* p0)
+  public static unsafe sbyte* DebugStringMutablePtr(std.debug_basic_string* p0)
   {
     sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
     return numPtr1;
   }
 
-  public static unsafe void DebugAllocatorDeallocate(std.e* p0, sbyte* p1, uint __unnamed001)
+  public static unsafe void DebugAllocatorDeallocate(std.debug_allocator* p0, sbyte* p1, uint __unnamed001)
   {
     Module.DebugHeapFree((void*) p1);
   }
@@ -531,16 +531,16 @@ internal partial class Module
   /// With AllocatorMaxSize at uint.MaxValue, this gives uint.MaxValue - 1, leaving one slot for the
   /// terminator.
   /// </summary>
-  public static unsafe uint StringMaxSize(std.b* p0)
+  public static unsafe uint StringMaxSize(std.basic_string* p0)
   {
-    uint num1 = Module.AllocatorMaxSize((d*) p0);
+    uint num1 = Module.AllocatorMaxSize((char_allocator*) p0);
     int num2 = num1 <= 1U ? 1 : unchecked ((int) num1 - 1);
     return (uint) num2;
   }
 
-  public static unsafe uint DebugStringMaxSize(std.f* p0)
+  public static unsafe uint DebugStringMaxSize(std.debug_basic_string* p0)
   {
-    uint num1 = Module.AllocatorMaxSize((d*) p0);
+    uint num1 = Module.AllocatorMaxSize((char_allocator*) p0);
     int num2 = num1 <= 1U ? 1 : unchecked ((int) num1 - 1);
     return (uint) num2;
   }
@@ -548,7 +548,7 @@ internal partial class Module
   /// <summary>
   /// The hint is ignored. Memory comes from operator new via Allocate.
   /// </summary>
-  public static unsafe sbyte* AllocatorAllocate(d* p0, uint _Count, void* __unnamed001)
+  public static unsafe sbyte* AllocatorAllocate(char_allocator* p0, uint _Count, void* __unnamed001)
   {
     sbyte* pNewVec = Module.Allocate(_Count, (sbyte*) null);
     return pNewVec;
@@ -557,7 +557,7 @@ internal partial class Module
   /// <summary>
   /// Always returns uint.MaxValue. The fallback to 1 is never taken.
   /// </summary>
-  public static unsafe uint AllocatorMaxSize(std.d* p0)
+  public static unsafe uint AllocatorMaxSize(std.char_allocator* p0)
   {
     uint num = uint.MaxValue;
     return 0U < num ? num : 1U;
@@ -582,22 +582,22 @@ internal partial class Module
   /// <summary>
   /// The count that StringErase and DebugStringErase clamp to whatever remains: erase to the end.
   /// </summary>
-  public static readonly uint q = uint.MaxValue;
-  public static readonly uint p = uint.MaxValue;
+  public static readonly uint StringNpos = uint.MaxValue;
+  public static readonly uint DebugStringNpos = uint.MaxValue;
 
   /// <summary>
   /// Assigns the whole of _Right.
   /// </summary>
-  public static unsafe f* cv(std.f* p0, std.f* _Right)
+  public static unsafe debug_basic_string* DebugStringAssign(std.debug_basic_string* p0, std.debug_basic_string* _Right)
   {
-    return Module.DebugStringAssign(p0, _Right, 0U, Module.p);
+    return Module.DebugStringAssign(p0, _Right, 0U, Module.DebugStringNpos);
   }
 
   /// <summary>
   /// Takes one more reference on the shared locale implementation _Ptr points to. Its reference
   /// count is the int at byte offset 4.
   /// </summary>
-  public static unsafe void ci(int _Ptr)
+  public static unsafe void LocaleAddRef(int _Ptr)
   {
     ++*(int*) ((IntPtr) _Ptr + 4);
   }
@@ -605,13 +605,13 @@ internal partial class Module
   /// <summary>
   /// Sets the size at offset 20 and writes the terminator after the last character.
   /// </summary>
-  public static unsafe void di(std.b* p0, uint _Newsize)
+  public static unsafe void StringSetSize(std.basic_string* p0, uint _Newsize)
   {
     *(int*) ((IntPtr) p0 + 20) = (int) _Newsize;
     Module.StringMutablePtr(p0)[_Newsize] = (sbyte) 0;
   }
 
-  public static unsafe void dn(std.f* p0, uint _Newsize)
+  public static unsafe void DebugStringSetSize(std.debug_basic_string* p0, uint _Newsize)
   {
     *(int*) ((IntPtr) p0 + 20) = (int) _Newsize;
     Module.DebugStringMutablePtr(p0)[_Newsize] = (sbyte) 0;
@@ -621,7 +621,7 @@ internal partial class Module
   /// Moves the text to a heap block of _Newsize + 1 bytes, keeping its first _Oldlen characters.
   /// _Newsize is above the old capacity of at least 15, so the new capacity marks a heap pointer.
   /// </summary>
-  public static unsafe void ds(std.b* p0, uint _Newsize, uint _Oldlen)
+  public static unsafe void StringReallocate(std.basic_string* p0, uint _Newsize, uint _Oldlen)
   {
     sbyte* ptr = Module.Allocate(_Newsize + 1U, (sbyte*) null);
     if (0U < _Oldlen)
@@ -629,13 +629,13 @@ internal partial class Module
     Module.StringTidy(p0, true);
     *(int*) ((IntPtr) p0 + 4) = (int) ptr;
     *(int*) ((IntPtr) p0 + 24) = (int) _Newsize;
-    Module.di(p0, _Oldlen);
+    Module.StringSetSize(p0, _Oldlen);
   }
 
   /// <summary>
-  /// Same as ds, with the block from the debug heap.
+  /// Same as StringReallocate, with the block from the debug heap.
   /// </summary>
-  public static unsafe void du(std.f* p0, uint _Newsize, uint _Oldlen)
+  public static unsafe void DebugStringReallocate(std.debug_basic_string* p0, uint _Newsize, uint _Oldlen)
   {
     sbyte* ptr = (sbyte*) Module.AllocateBuffer(_Newsize + 1U, (_DebugHeapTag_t*) null, (sbyte*) null, 0);
     if (0U < _Oldlen)
@@ -643,6 +643,6 @@ internal partial class Module
     Module.DebugStringTidy(p0, true);
     *(int*) ((IntPtr) p0 + 4) = (int) ptr;
     *(int*) ((IntPtr) p0 + 24) = (int) _Newsize;
-    Module.dn(p0, _Oldlen);
+    Module.DebugStringSetSize(p0, _Oldlen);
   }
 }

@@ -2,13 +2,13 @@
 // reached by byte offsets, so each is a plain value type with no members.
 namespace std
 {
-  public struct a { }
-  public struct b { }
-  public struct d { }
-  public struct e { }
-  public struct f { }
-  public struct g { }
-  public struct h { }
+  public struct allocator { }
+  public struct basic_string { }
+  public struct char_allocator { }
+  public struct debug_allocator { }
+  public struct debug_basic_string { }
+  public struct string_val { }
+  public struct debug_string_val { }
   public struct runtime_error { }
 }
 
