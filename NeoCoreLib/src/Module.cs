@@ -81,7 +81,7 @@ internal partial class Module
   public static unsafe uint wcslen(ushort* p0)
   {
     uint num = 0U;
-    while (p0[num] != (ushort) 0)
+    while (p0[num] != 0)
       ++num;
     return num;
   }
@@ -181,14 +181,12 @@ internal partial class Module
   /// </summary>
   public static unsafe sbyte* CopyChars(sbyte* _First1, sbyte* _First2, uint _Count)
   {
-    void* voidPtr1 = Module.memcpy((void*) _First1, (void*) _First2, _Count);
-    return (sbyte*) voidPtr1;
+    return (sbyte*) Module.memcpy(_First1, _First2, _Count);
   }
 
   public static unsafe sbyte* MoveChars(sbyte* _First1, sbyte* _First2, uint _Count)
   {
-    void* voidPtr1 = Module.memmove((void*) _First1, (void*) _First2, _Count);
-    return (sbyte*) voidPtr1;
+    return (sbyte*) Module.memmove(_First1, _First2, _Count);
   }
 
   /// <summary>
@@ -205,8 +203,7 @@ internal partial class Module
   /// </summary>
   public static unsafe sbyte* RuntimeErrorWhat(std.runtime_error* p0)
   {
-    sbyte* pS = Module.StringCStr((std.basic_string*) ((IntPtr) p0 + 12));
-    return pS;
+    return Module.StringCStr((std.basic_string*) ((IntPtr) p0 + 12));
   }
 
   [SpecialName]
@@ -225,8 +222,7 @@ internal partial class Module
   {
     *(int*) p0 = *(int*) _Right;
     *(int*) _Right = 0;
-    _Timevec* timevecPtr = p0;
-    return timevecPtr;
+    return p0;
   }
 
   [SpecialName]
@@ -249,8 +245,7 @@ internal partial class Module
 
   public static unsafe sbyte* NeoExceptionWhat(NeoException* p0)
   {
-    NeoException* neoExceptionPtr = p0;
-    return (sbyte*) neoExceptionPtr;
+    return (sbyte*) p0;
   }
 
   public static unsafe void StringDestroy(std.basic_string* p0)
@@ -260,8 +255,7 @@ internal partial class Module
 
   public static unsafe sbyte* StringCStr(std.basic_string* p0)
   {
-    sbyte* pUtf8 = Module.StringPtr(p0);
-    return pUtf8;
+    return Module.StringPtr(p0);
   }
 
   /// <summary>
@@ -269,8 +263,7 @@ internal partial class Module
   /// </summary>
   public static unsafe uint StringSize(std.basic_string* p0)
   {
-    int num = *(int*) ((IntPtr) p0 + 20);
-    return (uint) num;
+    return (uint) *(int*) ((IntPtr) p0 + 20);
   }
 
   public static unsafe void DebugStringDestroy(std.debug_basic_string* p0)
@@ -309,11 +302,10 @@ internal partial class Module
     {
       // StringGrow was called with _Trim set, so old contents may be gone. The copy therefore
       // always starts at offset 0.
-      Module.CopyChars(Module.StringMutablePtr(p0), (sbyte*) ((IntPtr) Module.StringPtr(_Right) + (int) _Roff), val1);
+      Module.CopyChars(Module.StringMutablePtr(p0), Module.StringPtr(_Right) + _Roff, val1);
       Module.StringSetSize(p0, val1);
     }
-    basic_string* bPtr = p0;
-    return bPtr;
+    return p0;
   }
 
   /// <summary>
@@ -322,8 +314,7 @@ internal partial class Module
   /// </summary>
   public static unsafe sbyte* StringPtr(std.basic_string* p0)
   {
-    sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
-    return numPtr1;
+    return 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
   }
 
   /// <summary>
@@ -337,7 +328,7 @@ internal partial class Module
       // The heap block holds capacity + 1 bytes, counting the terminator. A capacity of 31 frees
       // 32 bytes.
       if (16U <= (uint) *(int*) ((IntPtr) p0 + 24))
-        Module.AllocatorDeallocate((std.char_allocator*) p0, Module.StringMutablePtr(p0), (uint) ((int) *(int*) ((IntPtr) p0 + 24) + 1));
+        Module.AllocatorDeallocate((std.char_allocator*) p0, Module.StringMutablePtr(p0), (uint) (*(int*) ((IntPtr) p0 + 24) + 1));
     }
     *(int*) ((IntPtr) p0 + 24) = 15;
     Module.StringSetSize(p0, 0U);
@@ -373,17 +364,15 @@ internal partial class Module
     }
     else if (Module.DebugStringGrow(p0, val1, true))
     {
-      Module.CopyChars(Module.DebugStringMutablePtr(p0), (sbyte*) ((IntPtr) Module.DebugStringPtr(_Right) + (int) _Roff), val1);
+      Module.CopyChars(Module.DebugStringMutablePtr(p0), Module.DebugStringPtr(_Right) + _Roff, val1);
       Module.DebugStringSetSize(p0, val1);
     }
-    debug_basic_string* fPtr = p0;
-    return fPtr;
+    return p0;
   }
 
   public static unsafe sbyte* DebugStringPtr(std.debug_basic_string* p0)
   {
-    sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
-    return numPtr1;
+    return 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
   }
 
   /// <summary>
@@ -394,7 +383,7 @@ internal partial class Module
     if (_Built)
     {
       if (16U <= (uint) *(int*) ((IntPtr) p0 + 24))
-        Module.DebugAllocatorDeallocate((std.debug_allocator*) p0, Module.DebugStringMutablePtr(p0), (uint) ((int) *(int*) ((IntPtr) p0 + 24) + 1));
+        Module.DebugAllocatorDeallocate((std.debug_allocator*) p0, Module.DebugStringMutablePtr(p0), (uint) (*(int*) ((IntPtr) p0 + 24) + 1));
     }
     *(int*) ((IntPtr) p0 + 24) = 15;
     Module.DebugStringSetSize(p0, 0U);
@@ -415,20 +404,19 @@ internal partial class Module
     if ((uint) *(int*) ((IntPtr) p0 + 20) < _Off)
       Module.StringThrowOutOfRange((_String_base*) p0);
     // The count is clamped to what remains. Size 10, _Off 7, _Count 5 erases 3.
-    if ((uint) ((int) *(int*) ((IntPtr) p0 + 20) - (int) _Off) < _Count)
+    if ((uint) (*(int*) ((IntPtr) p0 + 20) - (int) _Off) < _Count)
       _Count = (uint) *(int*) ((IntPtr) p0 + 20) - _Off;
     if (0U < _Count)
     {
       // Moves size - _Off - _Count characters. Source and destination overlap, so this must be
       // MoveChars.
-      Module.MoveChars((sbyte*) ((IntPtr) Module.StringMutablePtr(p0) + (int) _Off), (sbyte*) ((IntPtr) Module.StringMutablePtr(p0) + (int) _Off + (int) _Count), (uint) *(int*) ((IntPtr) p0 + 20) - _Off - _Count);
+      Module.MoveChars(Module.StringMutablePtr(p0) + _Off, Module.StringMutablePtr(p0) + _Off + _Count, (uint) *(int*) ((IntPtr) p0 + 20) - _Off - _Count);
       uint pnewsize = (uint) *(int*) ((IntPtr) p0 + 20) - _Count;
       // _Trim false keeps the remaining text in place.
       if (Module.StringGrow(p0, pnewsize, false))
         Module.StringSetSize(p0, pnewsize);
     }
-    basic_string* bPtr = p0;
-    return bPtr;
+    return p0;
   }
 
   /// <summary>
@@ -455,13 +443,12 @@ internal partial class Module
       Module.StringTidy(p0, true);
     else if (_Newsize == 0U)
       Module.StringSetSize(p0, 0U);
-    return ((int) (0U < _Newsize ? (byte) 1 : (byte) 0) != 0 ? 1 : 0) != 0;
+    return 0U < _Newsize;
   }
 
   public static unsafe sbyte* StringMutablePtr(std.basic_string* p0)
   {
-    sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
-    return numPtr1;
+    return 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
   }
 
   /// <summary>
@@ -469,30 +456,28 @@ internal partial class Module
   /// </summary>
   public static unsafe void AllocatorDeallocate(std.char_allocator* p0, sbyte* p1, uint __unnamed001)
   {
-    Module.delete((void*) p1);
+    Module.delete(p1);
   }
 
   public static unsafe debug_basic_string* DebugStringErase(debug_basic_string* p0, uint _Off, uint _Count)
   {
     if ((uint) *(int*) ((IntPtr) p0 + 20) < _Off)
       Module.StringThrowOutOfRange((_String_base*) p0);
-    if ((uint) ((int) *(int*) ((IntPtr) p0 + 20) - (int) _Off) < _Count)
+    if ((uint) (*(int*) ((IntPtr) p0 + 20) - (int) _Off) < _Count)
       _Count = (uint) *(int*) ((IntPtr) p0 + 20) - _Off;
     if (0U < _Count)
     {
-      Module.MoveChars((sbyte*) ((IntPtr) Module.DebugStringMutablePtr(p0) + (int) _Off), (sbyte*) ((IntPtr) Module.DebugStringMutablePtr(p0) + (int) _Off + (int) _Count), (uint) *(int*) ((IntPtr) p0 + 20) - _Off - _Count);
+      Module.MoveChars(Module.DebugStringMutablePtr(p0) + _Off, Module.DebugStringMutablePtr(p0) + _Off + _Count, (uint) *(int*) ((IntPtr) p0 + 20) - _Off - _Count);
       uint pnewsize = (uint) *(int*) ((IntPtr) p0 + 20) - _Count;
       if (Module.DebugStringGrow(p0, pnewsize, false))
         Module.DebugStringSetSize(p0, pnewsize);
     }
-    debug_basic_string* fPtr = p0;
-    return fPtr;
+    return p0;
   }
 
   public static unsafe uint DebugStringSize(std.debug_basic_string* p0)
   {
-    int num = *(int*) ((IntPtr) p0 + 20);
-    return (uint) num;
+    return (uint) *(int*) ((IntPtr) p0 + 20);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
@@ -513,18 +498,17 @@ internal partial class Module
       Module.DebugStringTidy(p0, true);
     else if (_Newsize == 0U)
       Module.DebugStringSetSize(p0, 0U);
-    return ((int) (0U < _Newsize ? (byte) 1 : (byte) 0) != 0 ? 1 : 0) != 0;
+    return 0U < _Newsize;
   }
 
   public static unsafe sbyte* DebugStringMutablePtr(std.debug_basic_string* p0)
   {
-    sbyte* numPtr1 = 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
-    return numPtr1;
+    return 16U <= (uint) *(int*) ((IntPtr) p0 + 24) ? (sbyte*) *(int*) ((IntPtr) p0 + 4) : (sbyte*) ((IntPtr) p0 + 4);
   }
 
   public static unsafe void DebugAllocatorDeallocate(std.debug_allocator* p0, sbyte* p1, uint __unnamed001)
   {
-    Module.DebugHeapFree((void*) p1);
+    Module.DebugHeapFree(p1);
   }
 
   /// <summary>
@@ -534,15 +518,13 @@ internal partial class Module
   public static unsafe uint StringMaxSize(std.basic_string* p0)
   {
     uint num1 = Module.AllocatorMaxSize((char_allocator*) p0);
-    int num2 = num1 <= 1U ? 1 : unchecked ((int) num1 - 1);
-    return (uint) num2;
+    return num1 <= 1U ? 1U : num1 - 1U;
   }
 
   public static unsafe uint DebugStringMaxSize(std.debug_basic_string* p0)
   {
     uint num1 = Module.AllocatorMaxSize((char_allocator*) p0);
-    int num2 = num1 <= 1U ? 1 : unchecked ((int) num1 - 1);
-    return (uint) num2;
+    return num1 <= 1U ? 1U : num1 - 1U;
   }
 
   /// <summary>
@@ -550,8 +532,7 @@ internal partial class Module
   /// </summary>
   public static unsafe sbyte* AllocatorAllocate(char_allocator* p0, uint _Count, void* __unnamed001)
   {
-    sbyte* pNewVec = Module.Allocate(_Count, (sbyte*) null);
-    return pNewVec;
+    return Module.Allocate(_Count, null);
   }
 
   /// <summary>
@@ -575,8 +556,7 @@ internal partial class Module
 
   public static unsafe sbyte* Allocate(uint _Count, sbyte* __unnamed001)
   {
-    void* voidPtr1 = Module.@new(_Count);
-    return (sbyte*) voidPtr1;
+    return (sbyte*) Module.@new(_Count);
   }
 
   /// <summary>
@@ -623,7 +603,7 @@ internal partial class Module
   /// </summary>
   public static unsafe void StringReallocate(std.basic_string* p0, uint _Newsize, uint _Oldlen)
   {
-    sbyte* ptr = Module.Allocate(_Newsize + 1U, (sbyte*) null);
+    sbyte* ptr = Module.Allocate(_Newsize + 1U, null);
     if (0U < _Oldlen)
       Module.CopyChars(ptr, Module.StringPtr(p0), _Oldlen);
     Module.StringTidy(p0, true);
@@ -637,7 +617,7 @@ internal partial class Module
   /// </summary>
   public static unsafe void DebugStringReallocate(std.debug_basic_string* p0, uint _Newsize, uint _Oldlen)
   {
-    sbyte* ptr = (sbyte*) Module.AllocateBuffer(_Newsize + 1U, (_DebugHeapTag_t*) null, (sbyte*) null, 0);
+    sbyte* ptr = (sbyte*) Module.AllocateBuffer(_Newsize + 1U, null, null, 0);
     if (0U < _Oldlen)
       Module.CopyChars(ptr, Module.DebugStringPtr(p0), _Oldlen);
     Module.DebugStringTidy(p0, true);

@@ -149,7 +149,7 @@ namespace NeoCoreLib
                 {
                     sbyte b = (sbyte)((pUcs2[num] & 65280) >> 8);
                     sbyte b2 = (sbyte)(pUcs2[num] & 255);
-                    pUcs2[num] = (ushort)(((int)b2 << 8) | (b & 255));
+                    pUcs2[num] = (ushort)((b2 << 8) | (b & 255));
                 }
                 num++;
             }
