@@ -117,7 +117,7 @@ namespace Analysis.Tests
 			// What the bar's "drill" menu item does before CreateView, which ends in a modal MessageBox.
 			string path = DrillObject.GetPath(Property<string>(bar, "Path"));
 			DrillObject drill = DrillObject.GetDefaultDrillInstance(path);
-			drill.addParameter(path, "@" + Property<string>(bar, "LableName"), Property<string>(bar, "LabelData"));
+			drill.addParameter(path, "@" + Property<string>(bar, "LabelName"), Property<string>(bar, "LabelData"));
 			Assert.Equal(2, Property<int>(bar, "NodeType"));
 			Assert.Equal("/ND/shop/item[@id=\"3\" ]", drill.GetQueryExpression());
 

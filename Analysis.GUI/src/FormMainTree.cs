@@ -162,10 +162,8 @@ namespace Analysis.GUI {
 			// overriding it.
 			string path = ((CustomedTreeNode)node).FullPath;
 
-			string queryExpression = path;
-
 			StringBuilder builder = new StringBuilder();
-			session.queryTree(queryExpression, builder);
+			session.queryTree(path, builder);
 
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.LoadXml(builder.ToString());
@@ -233,40 +231,40 @@ namespace Analysis.GUI {
 					ArrayList commonArray = new ArrayList();
 					ArrayList diffArray = new ArrayList();
 
-					int jj = minLength;
+					int diffIndex = minLength;
 
-					// jj ends at the first differing index, or at minLength when one path is a
+					// diffIndex ends at the first differing index, or at minLength when one path is a
 					// prefix of the other.
 					for(int i=0; i<minLength; i++) {
 						if(fromPaths[i] != toPaths[i]) {
-							jj = i;
+							diffIndex = i;
 							break;
 						}
 
 						commonArray.Add(fromPaths[i]);
 					}
 
-					for(int i=jj; i<fromLength; i++) 
+					for(int i=diffIndex; i<fromLength; i++) 
 						diffArray.Add(fromPaths[i]);
 
-					object[] src = commonArray.ToArray();
-					object[] dsc = diffArray.ToArray();
+					object[] commonPaths = commonArray.ToArray();
+					object[] diffPaths = diffArray.ToArray();
 
-					StringBuilder aa = new StringBuilder();
+					StringBuilder pathBuilder = new StringBuilder();
 
-					foreach(string str in src)
-						aa.Append("/" + str );
+					foreach(string str in commonPaths)
+						pathBuilder.Append("/" + str );
 
 					// The drill predicate goes after the common prefix, then the rest of the
 					// selected path. Mount "/ND/a" with selected "/ND/a/b/c" gives
 					// `/ND/a[b/price="10" ]/b/c`.
-					aa.Append(key);
+					pathBuilder.Append(key);
 
-					foreach(string str in dsc)
-						aa.Append("/" + str );
+					foreach(string str in diffPaths)
+						pathBuilder.Append("/" + str );
 
-					detailPath = aa.ToString();
-					graphPath = "histogram(" + aa.ToString() + ")";
+					detailPath = pathBuilder.ToString();
+					graphPath = "histogram(" + pathBuilder.ToString() + ")";
 					Logging.Log(detailPath);
 					Logging.Log(graphPath);
 					#endregion
@@ -377,9 +375,9 @@ namespace Analysis.GUI {
 
 	internal class CustomedTreeNode : TreeNode {
 		public CustomedTreeNode(string src) : base(src) {}
-		public CustomedTreeNode(string src, int int00, int int01) : base(src, int00, int01) {}
+		public CustomedTreeNode(string src, int imageIndex, int selectedImageIndex) : base(src, imageIndex, selectedImageIndex) {}
 
-		public string[] GetAncstorNames() {
+		public string[] GetAncestorNames() {
 			string path = FullPath;
 			return path.Substring(1).Split(new char[]{'/'});
 		}

@@ -89,7 +89,7 @@ namespace Analysis.GUI {
 			int flag     = 5000;
 			bool isFirst = true;
 
-			TreeNode thirdNode = null;
+			TreeNode keyNode = null;
 
 			foreach(XmlNode node in list) {
 				count ++;
@@ -119,24 +119,24 @@ namespace Analysis.GUI {
 					// whatever its key, becomes a child of that branch.
 					if(isFirst) {
 						if(key == null) key = "";
-						thirdNode = new TreeNode(key);
+						keyNode = new TreeNode(key);
 						isFirst = false;			
 					}
 
-					XmlNode socondNode = node.NextSibling;
+					XmlNode countNode = node.NextSibling;
 					// Each value element needs a following sibling whose text parses as an
 					// integer; a missing or non-numeric one throws.
-					textCount = int.Parse(socondNode.Value.Trim());
+					textCount = int.Parse(countNode.Value.Trim());
 
 					flag = count * 100 + 50;
-					TreeNode fourNode = new TreeNode(nodeText);
-					thirdNode.Nodes.Add(fourNode);
+					TreeNode valueNode = new TreeNode(nodeText);
+					keyNode.Nodes.Add(valueNode);
 				}
 			}
 	
 			// With no element children, nothing is added and the tree stays empty.
-			if(!(thirdNode == null)) {
-				parentRootNode.Nodes.Add(thirdNode);
+			if(!(keyNode == null)) {
+				parentRootNode.Nodes.Add(keyNode);
 				treeView1.Nodes.Add(parentRootNode);
 			}
 		}

@@ -133,10 +133,10 @@ namespace Analysis.GUI {
 						}
 					}
 
-					XmlNode socondNode = node.NextSibling;
+					XmlNode countNode = node.NextSibling;
 					// Each value element must be followed by a sibling holding an integer count,
 					// or this throws.
-					textCount = int.Parse(socondNode.Value.Trim());
+					textCount = int.Parse(countNode.Value.Trim());
 
 					if(CustomedLabel.MaxCount < textCount)
 						CustomedLabel.MaxCount = textCount;
@@ -182,7 +182,7 @@ namespace Analysis.GUI {
 			try {
 				CustomedMenuItem item = (CustomedMenuItem)sender;
 
-				string labelName = item.InnerLabel.LableName;
+				string labelName = item.InnerLabel.LabelName;
 				string labelData = item.InnerLabel.LabelData;
 				string labelPath = item.InnerLabel.Path;
 
@@ -248,7 +248,7 @@ namespace Analysis.GUI {
 			m_path = path;
 		}
 
-		public string LableName { get { return m_name; } }
+		public string LabelName { get { return m_name; } }
 		public string LabelData { get { return m_data; } }
 		public int    Count  { get { return m_count; } }
 		public int    NodeType { get { return m_nodeType; } }
