@@ -127,7 +127,6 @@ namespace Analysis.GUI
 		/// <returns>query expression</returns>
 		public string GetQueryExpression() { 
 			string[] mountPointNodes = m_MountPoint;
-			int mountPointNodeLength = mountPointNodes.Length;
 
 			StringBuilder builder = new StringBuilder();
 			// Example: mount "/ND/a" with one step at "/ND/a/b" on price="10" gives
@@ -138,7 +137,6 @@ namespace Analysis.GUI
 			int selectPointCount = m_SelectNodePoint.Count;
 			for(int i=0; i<selectPointCount; i++) {
 				string[] currentNodes = (string[])m_SelectNodePoint[i];
-				int currentNodeLength = currentNodes.Length;
 
 				string key = MakeKey(mountPointNodes, currentNodes, parameters[i].ToString());
 				if(i == selectPointCount-1)
@@ -162,8 +160,6 @@ namespace Analysis.GUI
 			if(mountPointNodeLength == currentNodeLength)
 				return key;
 			else if(mountPointNodeLength < currentNodeLength) {
-				int count = currentNodeLength - mountPointNodeLength;
-
 				for(int i=mountPointNodeLength; i<currentNodeLength; i++)
 					builder.Append(currentNodes[i] + "/");
 

@@ -113,8 +113,7 @@ namespace Analysis.GUI {
 				treeView1.Nodes.Clear();
 
 				System.Text.StringBuilder builder = new StringBuilder();
-				string str = "/ND";
-				this.session.queryTree(str, builder);
+				this.session.queryTree("/ND", builder);
 				XmlDocument xmlDocument = new XmlDocument();
 				xmlDocument.LoadXml(builder.ToString());
 

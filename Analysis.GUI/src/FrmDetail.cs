@@ -84,16 +84,11 @@ namespace Analysis.GUI {
 
 			// The root element, past any XML declaration or comment in front of it.
 			XmlNodeList list = xmlDocument.DocumentElement.ChildNodes;
-			int count = 0;
-
-			int flag     = 5000;
 			bool isFirst = true;
 
 			TreeNode keyNode = null;
 
 			foreach(XmlNode node in list) {
-				count ++;
-
 				string key      = "";
 				string nodeText = "";
 				int textCount   = 0;
@@ -128,7 +123,6 @@ namespace Analysis.GUI {
 					// integer; a missing or non-numeric one throws.
 					textCount = int.Parse(countNode.Value.Trim());
 
-					flag = count * 100 + 50;
 					TreeNode valueNode = new TreeNode(nodeText);
 					keyNode.Nodes.Add(valueNode);
 				}

@@ -86,17 +86,15 @@ namespace Analysis.GUI {
 		}
 	
 		private void DrawGraph_Impl(string xmlResult) {
-			System.Windows.Forms.Panel panel = panelGraph;
 			// The old bars are disposed, not just removed: a removed bar could still be painted
 			// after MaxCount is reset below, and divide by zero.
-			while(panel.Controls.Count > 0)
-				panel.Controls[0].Dispose();
+			while(panelGraph.Controls.Count > 0)
+				panelGraph.Controls[0].Dispose();
 
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.LoadXml(xmlResult);
 			XmlNodeList list = xmlDocument.DocumentElement.ChildNodes;
 
-			int count = 0;
 			int positionCount = -1;
 
 			// MaxCount is static, so it is shared by every label and every FrmGraph. It is reset
@@ -105,7 +103,6 @@ namespace Analysis.GUI {
 
 			foreach(XmlNode node in list) {
 				positionCount ++;
-				count ++;
 
 				string key      = "";
 				string nodeText = "";

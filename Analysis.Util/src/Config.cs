@@ -19,8 +19,7 @@ public class Config {
   private Config() {
     // Relative path, so it resolves against the process working directory, not the assembly
     // location.
-    string logPath    = "./config/config.xml";
-    xmlDocument.Load(logPath);
+    xmlDocument.Load("./config/config.xml");
   }
 
   /// <summary>

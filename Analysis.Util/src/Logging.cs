@@ -27,8 +27,7 @@ namespace Analysis.Util
 		{
             // Reads log-path once; Config.init must have run first or this dereferences null.
             Config config = Config.getObject();
-            string logPath = config.getData("log-path");
-		    logFilePath = logPath;
+		    logFilePath = config.getData("log-path");
 		}
 
 		
