@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Analysis.GUI;
 using Analysis.Util;
 using NEOCOREXMSLib;
-using NeoCoreLib;
 using Xunit;
 
 // Config, Logging and the drill are shared by the whole program, so the tests take turns.
@@ -44,13 +43,6 @@ namespace Analysis.Tests
 			Config.init();
 			if (DrillObject.GetDefaultDrillInstanceNotCreate() != null)
 				DrillObject.RemoveDefaultDrillInstance();
-		}
-
-		public static NeoSession Open()
-		{
-			NeoSession session = new NeoSession();
-			session.open("localhost", Port, "u", "p");
-			return session;
 		}
 
 		public static T Field<T>(object owner, string name)
